@@ -1,0 +1,22 @@
+using UnityEngine;
+using Photon.Pun;
+using Photon.Realtime;
+using TMPro;
+using UnityEngine.UI;
+
+public class PlayerListing : MonoBehaviourPunCallbacks
+{
+    [SerializeField] public TextMeshProUGUI _playerName;
+    [SerializeField] public GameObject HUD_Player;
+    public Player Player { get; private set; }
+
+    public void SetPlayerInfo(Player playerInfo)
+    {
+        Player = playerInfo;
+        _playerName.text = playerInfo.NickName;
+        if (playerInfo.NickName == PhotonNetwork.NickName)
+        {
+            HUD_Player.SetActive(true);
+        }
+    }
+}

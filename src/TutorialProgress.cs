@@ -1,0 +1,13 @@
+using UnityEngine;
+using TMPro;
+
+public class TutorialProgress : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}
