@@ -172,7 +172,7 @@ namespace Photon.Pun
     public class MonoBehaviourPun : MonoBehaviour
     {
         PhotonView view;
-        public PhotonView photonView => view ? view : view = GetComponent<PhotonView>();
+        public PhotonView photonView => view ? view : view = GetComponentInParent<PhotonView>();
     }
 
     public class MonoBehaviourPunCallbacks : MonoBehaviourPun

@@ -10,6 +10,8 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Example")]
+
 namespace UnityEngine
 {
     public class Object
@@ -32,7 +34,7 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            go.transform.root.gameObject.keep = true;
+            go.keep = true;
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -109,7 +111,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.IsInitOnly) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
         }
@@ -311,7 +313,7 @@ namespace UnityEngine
         static void Each(string method)
         {
             foreach (MonoBehaviour b in Live().ToArray())
-                if (b.live && !b.destroyed) Call(b, method);
+                if (b.live && b.started) Call(b, method);
         }
 
         public static void Step(float dt = 0.02f)
@@ -386,7 +388,6 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
 
         public Transform parent { get => m_parent; set => SetParent(value); }
-        public Transform root => m_parent == null ? this : m_parent.root;
         public int childCount => children.Count;
 
         public void SetParent(Transform p) => SetParent(p, true);
