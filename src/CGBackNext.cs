@@ -82,6 +82,6 @@ public class CGBackNext : MonoBehaviour
 
     public void ChangeName(TextMeshProUGUI txtPDName, TextMeshProUGUI txtPName)
     {
-        PlayerPrefs.SetString("PlayerName", txtCG.text);
+        PlayerPrefs.SetString("nickname", txtCG.text);
     }
 }

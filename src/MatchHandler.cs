@@ -351,16 +351,16 @@ public class MatchHandler : MonoBehaviourPunCallbacks, IOnEventCallback
             if (player.team == 0)
             {
                 LeaderboardPlayer newPlayerDisplay = Instantiate(UIController.instance.leaderboardPlayerDisplayBlue, UIController.instance.leaderboardPlayerDisplayBlue.transform.parent);
-                newPlayerDisplay.SetDetails(player.name, player.capture, player.touch, player.busted, player.point);
+                newPlayerDisplay.SetDetails(player.name, player.touch, player.capture, player.busted, player.point);
                 newPlayerDisplay.gameObject.SetActive(true);
                 lboardPlayersBlue.Add(newPlayerDisplay);
             }
             else
             {
                 LeaderboardPlayer newPlayerDisplay = Instantiate(UIController.instance.leaderboardPlayerDisplayRed, UIController.instance.leaderboardPlayerDisplayRed.transform.parent);
-                newPlayerDisplay.SetDetails(player.name, player.capture, player.touch, player.busted, player.point);
+                newPlayerDisplay.SetDetails(player.name, player.touch, player.capture, player.busted, player.point);
                 newPlayerDisplay.gameObject.SetActive(true);
-                lboardPlayersBlue.Add(newPlayerDisplay);
+                lboardPlayersRed.Add(newPlayerDisplay);
             }
         }
     }

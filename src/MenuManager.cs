@@ -42,7 +42,7 @@ public class MenuManager : MonoBehaviour
             }
         }
         menu.Open();
-        if (menu.menuName == "LoadingMenu")
+        if (!menu.menuName.Equals("LoadingMenu") && !menu.menuName.Equals("ErrorMenu"))
         {
             menuActive = menu.menuName;
         }

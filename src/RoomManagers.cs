@@ -11,11 +11,11 @@ public class RoomManagers : MonoBehaviourPunCallbacks
 
     void Awake()
     {
-        // A second copy destroys itself, but execution continues, so DontDestroyOnLoad and the
-        // Instance assignment still run for it.
+        // A second copy destroys itself and stops here, so the first stays the Instance.
         if (Instance)
         {
             Destroy(gameObject);
+            return;
         }
         DontDestroyOnLoad(gameObject);
         Instance = this;
@@ -24,13 +24,14 @@ public class RoomManagers : MonoBehaviourPunCallbacks
     public override void OnEnable()
     {
         base.OnEnable();
-        // Subscribes on enable; OnDisable does not unsubscribe.
+        // Subscribes on enable; OnDisable unsubscribes.
         SceneManager.sceneLoaded += OnSceneLoaded;
     }
 
     public override void OnDisable()
     {
         base.OnDisable();
+        SceneManager.sceneLoaded -= OnSceneLoaded;
     }
 
     void OnSceneLoaded(Scene scene, LoadSceneMode loadSceneMode)

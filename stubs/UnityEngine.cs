@@ -915,8 +915,11 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         /// <summary>Host side: a scene and the builder that creates its objects.</summary>
-        public static void Add(int buildIndex, string name, Action build) =>
+        public static void Add(int buildIndex, string name, Action build)
+        {
+            scenes.RemoveAll(s => s.scene.buildIndex == buildIndex);
             scenes.Add((new Scene { buildIndex = buildIndex, name = name }, build));
+        }
 
         public static void LoadScene(int sceneBuildIndex) => pending = scenes.First(s => s.scene.buildIndex == sceneBuildIndex).scene;
         public static void LoadScene(string sceneName) => pending = scenes.First(s => s.scene.name == sceneName).scene;
