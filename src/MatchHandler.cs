@@ -360,7 +360,7 @@ public class MatchHandler : MonoBehaviourPunCallbacks, IOnEventCallback
                 LeaderboardPlayer newPlayerDisplay = Instantiate(UIController.instance.leaderboardPlayerDisplayRed, UIController.instance.leaderboardPlayerDisplayRed.transform.parent);
                 newPlayerDisplay.SetDetails(player.name, player.touch, player.capture, player.busted, player.point);
                 newPlayerDisplay.gameObject.SetActive(true);
-                lboardPlayersRed.Add(newPlayerDisplay);
+                lboardPlayersBlue.Add(newPlayerDisplay);
             }
         }
     }
