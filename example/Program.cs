@@ -106,9 +106,12 @@ public static class Program
         else ((Text)c).text = text;
     }
 
-    static GameObject Spawn(Player owner)
+    /// <summary>That client's match starts: it announces itself to the master and its player appears here.</summary>
+    public static GameObject Spawn(Player owner)
     {
-        GameObject[] slots = (int)owner.CustomProperties["team"] == 0 ? MatchHandler.instance.BluePos : MatchHandler.instance.RedPos;
+        int team = (int)owner.CustomProperties["team"];
+        PhotonServer.RaiseEvent(owner, 0, new object[] { owner.NickName, owner.ActorNumber, 0, 0, 0, 0, team, 0, 0, 0 }, ReceiverGroup.MasterClient);
+        GameObject[] slots = team == 0 ? MatchHandler.instance.BluePos : MatchHandler.instance.RedPos;
         Transform slot = slots[(int)(owner.CustomProperties["spawn"] ?? 0)].transform;
         return PhotonServer.Instantiate(owner, "PlayerController", slot.position, slot.rotation);
     }

@@ -341,30 +341,41 @@ namespace Photon.Pun
             return room;
         }
 
+        /// <summary>Another client's arrival or departure reaches this client's room with its callback, not before.</summary>
+        static void Change(Room room, Player player, Action change)
+        {
+            if (player.IsLocal || PhotonNetwork.CurrentRoom != room) change();
+            else PhotonNetwork.queue.Add(change);
+        }
+
         internal static void Enter(Room room, Player player)
         {
             player.ActorNumber = room.nextActor++;
             player.room = room;
-            room.Players[player.ActorNumber] = player;
-            room.PlayerCount = room.Players.Count;
+            Change(room, player, () =>
+            {
+                room.Players[player.ActorNumber] = player;
+                room.PlayerCount = room.Players.Count;
+                RoomsChanged(null);
+            });
             if (!player.IsLocal && PhotonNetwork.CurrentRoom == room) PhotonNetwork.Callback(cb => cb.OnPlayerEnteredRoom(player));
-            RoomsChanged(null);
         }
 
         internal static void Remove(Player player)
         {
             Room room = player.room;
-            bool wasMaster = Master(room) == player;
-            room.Players.Remove(player.ActorNumber);
-            room.PlayerCount = room.Players.Count;
+            bool inMine = !player.IsLocal && PhotonNetwork.CurrentRoom == room;
             player.room = null;
-            if (!player.IsLocal && PhotonNetwork.CurrentRoom == room)
+            Change(room, player, () =>
             {
-                PhotonNetwork.Callback(cb => cb.OnPlayerLeftRoom(player));
-                if (wasMaster) PhotonNetwork.Callback(cb => cb.OnMasterClientSwitched(Master(room)));
-            }
-            if (room.Players.Count == 0) rooms.Remove(room);
-            RoomsChanged(room.Players.Count == 0 ? room : null);
+                bool wasMaster = Master(room) == player;
+                room.Players.Remove(player.ActorNumber);
+                room.PlayerCount = room.Players.Count;
+                if (wasMaster && inMine) PhotonNetwork.Callback(cb => cb.OnMasterClientSwitched(Master(room)));
+                if (room.Players.Count == 0) rooms.Remove(room);
+                RoomsChanged(room.Players.Count == 0 ? room : null);
+            });
+            if (inMine) PhotonNetwork.Callback(cb => cb.OnPlayerLeftRoom(player));
         }
 
         public static Room CreateRoom(string nickName, string roomName, RoomOptions options) =>

@@ -112,11 +112,7 @@ public abstract class Play : IDisposable
     /// <summary>Another client's match starts: it announces itself to the master and its player appears.</summary>
     protected static PlayerController Spawn(string nick)
     {
-        Player p = Remote(nick);
-        int team = (int)p.CustomProperties["team"];
-        PhotonServer.RaiseEvent(p, 0, new object[] { nick, p.ActorNumber, 0, 0, 0, 0, team, 0, 0, 0 }, ReceiverGroup.MasterClient);
-        GameObject slot = (team == 0 ? MatchHandler.instance.BluePos : MatchHandler.instance.RedPos)[(int)p.CustomProperties["spawn"]];
-        GameObject go = PhotonServer.Instantiate(p, "PlayerController", slot.transform.position, slot.transform.rotation);
+        GameObject go = Program.Spawn(Remote(nick));
         go.name = nick;
         Frames(3);
         return go.GetComponent<PlayerController>();
