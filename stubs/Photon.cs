@@ -72,7 +72,7 @@ namespace Photon.Realtime
         internal string[] lobbyKeys = new string[0];
         internal int nextActor = 1;
         public Dictionary<int, Player> Players { get; } = new Dictionary<int, Player>();
-        public bool IsOpen { get => isOpen; set { isOpen = value; Pun.PhotonServer.RoomsChanged(null); } }
+        public bool IsOpen { get => isOpen; set { isOpen = value; Pun.PhotonServer.SendRoomList(null); } }
 
         internal RoomInfo ForLobby(bool removed)
         {
@@ -330,8 +330,6 @@ namespace Photon.Pun
             PhotonNetwork.Callback(cb => cb.OnRoomListUpdate(list));
         }
 
-        internal static void RoomsChanged(Room removed) => SendRoomList(removed);
-
         internal static Room Open(string name, RoomOptions options, Player creator)
         {
             var room = new Room { Name = name, MaxPlayers = options.MaxPlayers, lobbyKeys = options.CustomRoomPropertiesForLobby ?? new string[0] };
@@ -356,7 +354,7 @@ namespace Photon.Pun
             {
                 room.Players[player.ActorNumber] = player;
                 room.PlayerCount = room.Players.Count;
-                RoomsChanged(null);
+                SendRoomList(null);
             });
             if (!player.IsLocal && PhotonNetwork.CurrentRoom == room) PhotonNetwork.Callback(cb => cb.OnPlayerEnteredRoom(player));
         }
@@ -373,7 +371,7 @@ namespace Photon.Pun
                 room.PlayerCount = room.Players.Count;
                 if (wasMaster && inMine) PhotonNetwork.Callback(cb => cb.OnMasterClientSwitched(Master(room)));
                 if (room.Players.Count == 0) rooms.Remove(room);
-                RoomsChanged(room.Players.Count == 0 ? room : null);
+                SendRoomList(room.Players.Count == 0 ? room : null);
             });
             if (inMine) PhotonNetwork.Callback(cb => cb.OnPlayerLeftRoom(player));
         }
@@ -400,10 +398,7 @@ namespace Photon.Pun
         /// <summary>Copies the Resources prefab inactive, gives its view an id and owner, then activates it.</summary>
         public static GameObject Instantiate(Player owner, string path, Vector3 position, Quaternion rotation, object[] data = null)
         {
-            GameObject prefab = Resources.Load<GameObject>(path);
-            GameObject go = UnityEngine.Object.Copy(prefab, null, false);
-            go.transform.position = position;
-            go.transform.rotation = rotation;
+            GameObject go = UnityEngine.Object.CopyAt(Resources.Load<GameObject>(path), position, rotation);
             PhotonView view = go.GetComponent<PhotonView>();
             PhotonNetwork.instantiated.TryGetValue(owner.ActorNumber, out int n);
             PhotonNetwork.instantiated[owner.ActorNumber] = ++n;

@@ -52,11 +52,17 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
+            T copy = CopyAt(original, position, rotation);
+            SourceObject(copy).SetActive(SourceObject(original).activeSelf);
+            return copy;
+        }
+
+        /// <summary>An inactive copy placed at the position and rotation.</summary>
+        internal static T CopyAt<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
             T copy = Copy(original, null, false);
-            GameObject go = copy as GameObject ?? (copy as Component).gameObject;
-            go.transform.position = position;
-            go.transform.rotation = rotation;
-            go.SetActive(SourceObject(original).activeSelf);
+            SourceObject(copy).transform.position = position;
+            SourceObject(copy).transform.rotation = rotation;
             return copy;
         }
 
