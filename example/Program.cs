@@ -56,7 +56,7 @@ public static class Program
             case "key": Input.Press(Key(w[1])); Input.Release(Key(w[1])); break;
             case "hold": Input.Press(Key(w[1])); break;
             case "release": Input.Release(Key(w[1])); break;
-            case "axis": Input.SetAxis(w[1], Number(w[2])); break;
+            case "axis": Input.SetAxis(string.Join(" ", w.Skip(1).Take(w.Length - 2)), Number(w[^1])); break;
             case "touch": Physics.Touch(Find(w[1]), Find(w[2])); break;
             case "untouch": Physics.Untouch(Find(w[1]), Find(w[2])); break;
             case "wait": EngineLoop.Run(Number(w[1])); break;
@@ -70,6 +70,7 @@ public static class Program
             case "remote-leave": PhotonServer.Leave(remotes[w[1]]); break;
             case "remote-team": remotes[w[1]].SetCustomProperties(new Hashtable { { "team", int.Parse(w[2]) } }); break;
             case "remote-spawn": Spawn(remotes[w[1]]).name = w[1]; break;
+            case "remote-immun": PhotonServer.Serialize(Find(w[1]).GetPhotonView(), int.Parse(w[2])); break;
             case "show": Show(); break;
             default: return false;
         }
@@ -106,14 +107,17 @@ public static class Program
         else ((Text)c).text = text;
     }
 
-    /// <summary>That client's match starts: it announces itself to the master and its player appears here.</summary>
+    /// <summary>That client's match starts: it announces itself to the master, its player appears here,
+    /// and it sends its first values as its PlayerController writes them (its immunity, 100).</summary>
     public static GameObject Spawn(Player owner)
     {
         int team = (int)owner.CustomProperties["team"];
         PhotonServer.RaiseEvent(owner, 0, new object[] { owner.NickName, owner.ActorNumber, 0, 0, 0, 0, team, 0, 0, 0 }, ReceiverGroup.MasterClient);
         GameObject[] slots = team == 0 ? MatchHandler.instance.BluePos : MatchHandler.instance.RedPos;
         Transform slot = slots[(int)(owner.CustomProperties["spawn"] ?? 0)].transform;
-        return PhotonServer.Instantiate(owner, "PlayerController", slot.position, slot.rotation);
+        GameObject player = PhotonServer.Instantiate(owner, "PlayerController", slot.position, slot.rotation);
+        PhotonServer.Serialize(player.GetPhotonView(), 100);
+        return player;
     }
 
     static string Path(GameObject go) => go.transform.parent == null || go.transform.parent.parent == null ? go.name : go.transform.parent.name + "/" + go.name;

@@ -39,13 +39,13 @@ public class GUIController : MonoBehaviour
         if(PlayerPrefs.HasKey("volume")) // kalo user udah nyimpen vuolume, vuolume berubah
         {
             Volume.value = PlayerPrefs.GetFloat("volume");
-            VolumeTxt.text = (Mathf.Round(Volume.value * 100) * 0.01f) + "";
+            VolumeTxt.text = (Mathf.Round(Volume.value * 100) / 100f) + "";
         }
 
         if(PlayerPrefs.HasKey("sens")) // kalo user udah nyimpen sensitivity, sensitivity berubah
         {
             Sens.value = PlayerPrefs.GetFloat("sens");
-            SensTxt.text = (Mathf.Round(Sens.value * 100) * 0.01f) + "";
+            SensTxt.text = (Mathf.Round(Sens.value * 100) / 100f) + "";
         }
 
     }

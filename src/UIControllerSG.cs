@@ -31,13 +31,13 @@ public class UIControllerSG : MonoBehaviour
         if (PlayerPrefs.HasKey("volume"))
         {
             Volume.value = PlayerPrefs.GetFloat("volume");
-            VolumeTxt.text = (Mathf.Round(Volume.value * 100) * 0.01f).ToString();
+            VolumeTxt.text = (Mathf.Round(Volume.value * 100) / 100f).ToString();
         }
 
         if (PlayerPrefs.HasKey("sens"))
         {
             Sens.value = PlayerPrefs.GetFloat("sens");
-            SensTxt.text = (Mathf.Round(Sens.value * 100) * 0.01f).ToString();
+            SensTxt.text = (Mathf.Round(Sens.value * 100) / 100f).ToString();
         }
         
     }

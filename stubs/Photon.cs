@@ -199,8 +199,13 @@ namespace Photon.Pun
         internal static List<Action> queue = new List<Action>();
         internal static bool inLobby;
         internal static Dictionary<int, int> instantiated = new Dictionary<int, int>();
+        static double nextSerialize;
 
-        static PhotonNetwork() => EngineLoop.updaters.Add(Dispatch);
+        static PhotonNetwork()
+        {
+            EngineLoop.updaters.Add(Dispatch);
+            EngineLoop.updaters.Add(SerializeViews);
+        }
 
         public static Player LocalPlayer { get; internal set; } = new Player { NickName = "" };
         public static string NickName { get => LocalPlayer.NickName; set => LocalPlayer.NickName = value; }
@@ -233,6 +238,28 @@ namespace Photon.Pun
             Action[] now = queue.ToArray();
             queue.Clear();
             foreach (Action a in now) a();
+        }
+
+        /// <summary>Ten times a second each live view's IPunObservable scripts write what this client owns
+        /// (the server keeps it) or read what another client last sent for its view.</summary>
+        static void SerializeViews()
+        {
+            if (EngineLoop.now < nextSerialize - 1e-6) return;
+            nextSerialize = EngineLoop.now + 0.1;
+            foreach (PhotonView view in PhotonView.views.Values.ToArray())
+            {
+                if (!view || !view.gameObject.activeInHierarchy) continue;
+                List<object> data;
+                if (view.IsMine) PhotonServer.sent[view.ViewID] = data = new List<object>();
+                else if (PhotonServer.sent.TryGetValue(view.ViewID, out List<object> last)) data = last.ToList();
+                else continue;
+                var stream = new PhotonStream(view.IsMine, data);
+                foreach (IPunObservable script in view.gameObject.components.OfType<IPunObservable>().ToArray())
+                {
+                    try { script.OnPhotonSerializeView(stream, new PhotonMessageInfo()); }
+                    catch (Exception e) { Debug.LogError(e); }
+                }
+            }
         }
 
         public static bool ConnectUsingSettings()
@@ -319,6 +346,7 @@ namespace Photon.Pun
     public static class PhotonServer
     {
         internal static List<Room> rooms = new List<Room>();
+        internal static Dictionary<int, List<object>> sent = new Dictionary<int, List<object>>();
 
         internal static Player Master(Room room) => room.Players.Count == 0 ? null : room.Players[room.Players.Keys.Min()];
 
@@ -395,6 +423,9 @@ namespace Photon.Pun
                 PhotonNetwork.Event(new EventData { Code = code, CustomData = content, Sender = sender.ActorNumber });
         }
 
+        /// <summary>Another client sends its view's values; this client reads them at its next serialisation.</summary>
+        public static void Serialize(PhotonView view, params object[] values) => sent[view.ViewID] = values.ToList();
+
         /// <summary>Copies the Resources prefab inactive, gives its view an id and owner, then activates it.</summary>
         public static GameObject Instantiate(Player owner, string path, Vector3 position, Quaternion rotation, object[] data = null)
         {
@@ -413,6 +444,7 @@ namespace Photon.Pun
         public static void Reset()
         {
             rooms.Clear();
+            sent.Clear();
             PhotonNetwork.queue.Clear();
             PhotonNetwork.instantiated.Clear();
             PhotonView.views.Clear();

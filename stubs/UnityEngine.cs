@@ -394,7 +394,6 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
 
         public Transform parent { get => m_parent; set => SetParent(value); }
-        public int childCount => children.Count;
 
         public void SetParent(Transform p) => SetParent(p, true);
 
@@ -633,7 +632,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
-        public static void InitState(int seed) => rng = new System.Random(seed);
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : rng.Next(minInclusive, maxExclusive);
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)rng.NextDouble() * (maxInclusive - minInclusive);
     }
@@ -724,7 +722,6 @@ namespace UnityEngine
         public static float GetFloat(string key) => Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : 0;
         public static string GetString(string key) => Values.TryGetValue(key, out string v) ? v : "";
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public class AudioClip : Object { }

@@ -178,6 +178,8 @@ public class MatchTests : Play
     {
         PlayerController me = Match("Dewi");
         PlayerController dewi = Spawn("Dewi");
+        PhotonServer.Serialize(dewi.PV, 40);
+        Wait(0.1f);
         Physics.Touch(me.gameObject, dewi.gameObject);
         Frames(2);
         Assert.True(dewi.imgBusted.activeSelf);
@@ -192,7 +194,6 @@ public class MatchTests : Play
     {
         PlayerController me = Match("Dewi");
         PlayerController dewi = Spawn("Dewi");
-        dewi.currentImmun = 100;
         Physics.Touch(me.gameObject, dewi.gameObject);
         Frames(2);
         Assert.False(dewi.imgBusted.activeSelf);
@@ -205,7 +206,6 @@ public class MatchTests : Play
     {
         PlayerController me = Match("Dewi");
         PlayerController dewi = Spawn("Dewi");
-        dewi.currentImmun = 100;
         Physics.Touch(me.gameObject, Find("Arena"));
         Wait(1);
         Physics.Touch(me.gameObject, dewi.gameObject);
@@ -264,7 +264,10 @@ public class MatchTests : Play
     public void G11_LeaderboardRowsPerTeamWithoutDoubling()
     {
         PlayerController me = Match("Dewi");
-        Physics.Touch(me.gameObject, Spawn("Dewi").gameObject);
+        PlayerController dewi = Spawn("Dewi");
+        PhotonServer.Serialize(dewi.PV, 40);
+        Wait(0.1f);
+        Physics.Touch(me.gameObject, dewi.gameObject);
         Frames(2);
         Press(KeyCode.Tab);
         Assert.Equal(new[] { PhotonNetwork.NickName + " 1 0 0 40" }, Rows("LeaderboardBlues"));
@@ -312,13 +315,12 @@ public class MatchTests : Play
         PlayerController dewi = Spawn("Dewi");
         Physics.Touch(me.gameObject, Find("Arena"));
         Wait(2);
-        var data = new List<object>();
-        me.OnPhotonSerializeView(new PhotonStream(true, data), new PhotonMessageInfo());
-        int sent = (int)me.currentImmun;
-        Assert.Equal(new object[] { sent }, data);
-        dewi.OnPhotonSerializeView(new PhotonStream(false, data), new PhotonMessageInfo());
-        Assert.Equal(sent, dewi.currentImmun);
-        Assert.Equal(sent, Get<Slider>("ImmunBarOther").value);
+        Assert.Equal(100, dewi.currentImmun);
+        PhotonServer.Serialize(dewi.PV, 40);
+        Wait(0.1f);
+        Assert.Equal(40, dewi.currentImmun);
+        Assert.Equal(40, Get<Slider>("ImmunBarOther").value);
+        Assert.InRange(me.currentImmun, 94.7f, 94.8f);
     }
 
     [Fact]

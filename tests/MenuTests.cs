@@ -25,15 +25,15 @@ public class MenuTests : Play
     [Fact]
     public void M2_SlidersAreSavedShownAndRestored()
     {
-        Get<Settings>("Settings").SetVolume(0.254f);
+        Get<Settings>("Settings").SetVolume(0.333f);
         Get<Settings>("Settings").SetSens(0.5f);
-        Assert.Equal(0.254f, PlayerPrefs.GetFloat("volume"));
-        Assert.Equal(0.254f, AudioListener.volume);
-        Assert.Equal("0.25", Text("VolumeTxt"));
+        Assert.Equal(0.333f, PlayerPrefs.GetFloat("volume"));
+        Assert.Equal(0.333f, AudioListener.volume);
+        Assert.Equal("0.33", Text("VolumeTxt"));
         Assert.Equal("0.5", Text("SensTxt"));
         Load(0);
-        Assert.Equal(0.254f, GUIController.instance.Volume.value);
-        Assert.Equal("0.25", Text("VolumeTxt"));
+        Assert.Equal(0.333f, GUIController.instance.Volume.value);
+        Assert.Equal("0.33", Text("VolumeTxt"));
         Assert.Equal(0.5f, GUIController.instance.Sens.value);
     }
 

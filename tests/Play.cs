@@ -109,12 +109,12 @@ public abstract class Play : IDisposable
 
     protected static Player Remote(string nick) => PhotonNetwork.PlayerList.First(p => p.NickName == nick);
 
-    /// <summary>Another client's match starts: it announces itself to the master and its player appears.</summary>
+    /// <summary>Another client's match starts: it announces itself to the master, its player appears and sends its immunity.</summary>
     protected static PlayerController Spawn(string nick)
     {
         GameObject go = Program.Spawn(Remote(nick));
         go.name = nick;
-        Frames(3);
+        Wait(0.1f);
         return go.GetComponent<PlayerController>();
     }
 
