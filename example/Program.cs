@@ -61,8 +61,8 @@ public static class Program
             case "untouch": Physics.Untouch(Find(w[1]), Find(w[2])); break;
             case "wait": EngineLoop.Run(Number(w[1])); break;
             case "remote-room":
-                var options = new RoomOptions { MaxPlayers = byte.Parse(w[3]), CustomRoomPropertiesForLobby = new[] { "password" } };
-                options.CustomRoomProperties = new Hashtable { { "ronde", "3" }, { "teamConfig", 0 }, { "isStart", 0 }, { "password", w.Length > 4 ? w[4] : "" } };
+                var options = new RoomOptions { MaxPlayers = byte.Parse(w[3]), CustomRoomPropertiesForLobby = new[] { "locked" } };
+                options.CustomRoomProperties = new Hashtable { { "ronde", "3" }, { "teamConfig", 0 }, { "isStart", 0 }, { "password", w.Length > 4 ? w[4] : "" }, { "locked", w.Length > 4 } };
                 Room room = PhotonServer.CreateRoom(w[1], w[2], options);
                 remotes[w[1]] = room.Players.Values.First();
                 break;
@@ -70,6 +70,7 @@ public static class Program
             case "remote-leave": PhotonServer.Leave(remotes[w[1]]); break;
             case "remote-team": remotes[w[1]].SetCustomProperties(new Hashtable { { "team", int.Parse(w[2]) } }); break;
             case "remote-spawn": Spawn(remotes[w[1]]).name = w[1]; break;
+            case "remote-tag": Tag(remotes[w[1]], Find(w[1]), Find(w[2])); break;
             case "remote-immun": PhotonServer.Serialize(Find(w[1]).GetPhotonView(), int.Parse(w[2])); break;
             case "show": Show(); break;
             default: return false;
@@ -118,6 +119,17 @@ public static class Program
         GameObject player = PhotonServer.Instantiate(owner, "PlayerController", slot.position, slot.rotation);
         PhotonServer.Serialize(player.GetPhotonView(), 100);
         return player;
+    }
+
+    /// <summary>That client's player touches TARGET and, as its own PlayerController does, sends DealDamage to
+    /// everyone; when TARGET is held as a hostage, the touch and busted stats follow from that client.</summary>
+    public static void Tag(Player owner, GameObject tagger, GameObject target)
+    {
+        PhotonView view = tagger.GetPhotonView(), victim = target.GetPhotonView();
+        view.RPC("DealDamage", RpcTarget.AllBuffered, view.ViewID, victim.ViewID);
+        if (!MatchHandler.instance.HostageIDBlue.Concat(MatchHandler.instance.HostageIDRed).Contains(victim.ViewID)) return;
+        PhotonServer.RaiseEvent(owner, 2, new object[] { owner.ActorNumber, 1, 1 }, ReceiverGroup.All);
+        PhotonServer.RaiseEvent(owner, 2, new object[] { victim.Owner.ActorNumber, 2, 1 }, ReceiverGroup.All);
     }
 
     static string Path(GameObject go) => go.transform.parent == null || go.transform.parent.parent == null ? go.name : go.transform.parent.name + "/" + go.name;

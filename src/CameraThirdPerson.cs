@@ -28,13 +28,13 @@ public class CameraThirdPerson : MonoBehaviour
         if(Input.GetAxis("Mouse X") != 0) // mouse ke kiri kanan
         {
             currentX += Input.GetAxis("Mouse X") * sensivityX * 
-                        PlayerPrefs.GetFloat("sens"); // gerak mouse kanan ke kiri
+                        PlayerPrefs.GetFloat("sens", 1f); // 1 until the player saves a sensitivity // gerak mouse kanan ke kiri
         }
 
         if(Input.GetAxis("Mouse Y") != 0) 
         {
             currentY += Input.GetAxis("Mouse Y") * sensivityY * 
-                        PlayerPrefs.GetFloat("sens") * -1; // gera mouse atas ke bawah
+                        PlayerPrefs.GetFloat("sens", 1f) * -1; // gera mouse atas ke bawah
             currentY = Mathf.Clamp(currentY, Y_ANGLE_MIN, Y_ANGLE_MAX); // agar tidak melihat ke arah bawah
         }
 

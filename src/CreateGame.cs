@@ -37,11 +37,13 @@ public class CreateGame : MonoBehaviourPunCallbacks
         {
             roomProperties.Add("password", "");
         }
+        // The lobby sees only whether a room is locked, never its password.
+        roomProperties.Add("locked", !roomPass.text.Equals(""));
         
         roomOptions.BroadcastPropsChangeToAll = true;
         roomOptions.MaxPlayers = MaxPlayerMode(numMode.text);
         roomOptions.CustomRoomProperties = roomProperties;
-        roomOptions.CustomRoomPropertiesForLobby = new string[1] { "password" };
+        roomOptions.CustomRoomPropertiesForLobby = new string[1] { "locked" };
         Debug.Log("DEBUG RONDE " + roomOptions.CustomRoomProperties["ronde"]);
         PhotonNetwork.CreateRoom(roomName.text, roomOptions);
 

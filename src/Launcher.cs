@@ -108,7 +108,8 @@ public class Launcher : MonoBehaviourPunCallbacks
                 players[i].SetCustomProperties(props);
                 redTeamNumberSpawn++;
             }
-            Debug.Log (players[i].NickName + " Spawn at" +  (int)players[i].CustomProperties["spawn"]);
+            // The property set above may not be cached yet, so this reads it without a cast.
+            Debug.Log (players[i].NickName + " Spawn at" +  players[i].CustomProperties["spawn"]);
         }
         PhotonNetwork.LoadLevel(1);
        

@@ -464,9 +464,13 @@ public class MatchHandler : MonoBehaviourPunCallbacks, IOnEventCallback
             {
                 WinnerTeam = 0;
             }
-            else
+            else if (scoreTeam[1] > scoreTeam[0])
             {
                 WinnerTeam = 1;
+            }
+            else
+            {
+                WinnerTeam = 2; // a draw: neither team's banner
             }
             UIController.instance.PreparationEnd(statsAkhirBlue, statsAkhirRed, topNameBlue, topNameRed, WinnerTeam);
             state = GameState.Ending;

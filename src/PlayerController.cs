@@ -34,6 +34,8 @@ public class PlayerController : MonoBehaviourPunCallbacks, IPunObservable
 
     private bool m_jumpInput = false;
     private bool m_punchInput = false;
+    private bool m_actionInput = false;
+    private bool m_actionThisStep = false;
 
     private bool m_wasGrounded;
     private bool m_isGrounded;
@@ -107,6 +109,12 @@ public class PlayerController : MonoBehaviourPunCallbacks, IPunObservable
                 m_jumpInput = true;
             }
 
+            // F is latched here and handed to one physics step, whose trigger callbacks read it.
+            if (Input.GetKeyDown(KeyCode.F))
+            {
+                m_actionInput = true;
+            }
+
             if (!m_animator.GetCurrentAnimatorStateInfo(0).IsName("Punch")){
                 m_punchInput = false;
             }
@@ -116,6 +124,8 @@ public class PlayerController : MonoBehaviourPunCallbacks, IPunObservable
     // Called every fixed framerate frame, if the MonoBehaviour is enabled
     private void FixedUpdate()
     {
+        m_actionThisStep = m_actionInput;
+        m_actionInput = false;
         if (PV.IsMine && canMove)
         {
             m_animator.SetBool("Grounded", m_isGrounded);
@@ -216,7 +226,8 @@ public class PlayerController : MonoBehaviourPunCallbacks, IPunObservable
         if (collision.gameObject.tag == "Player")
         {   
             //Cek status, tim, dan immun
-            if ((int)PV.Owner.CustomProperties["team"] != (int)collision.gameObject.GetPhotonView().Owner.CustomProperties["team"]
+            // Only the tagger's own client sends the tag, so it is sent once.
+            if (PV.IsMine && (int)PV.Owner.CustomProperties["team"] != (int)collision.gameObject.GetPhotonView().Owner.CustomProperties["team"]
                 && currentImmun > PhotonView.Find(collision.gameObject.GetPhotonView().ViewID).gameObject.GetComponent<PlayerController>().currentImmun)
             {
                 float tempImmun = PhotonView.Find(collision.gameObject.GetPhotonView().ViewID).gameObject.GetComponent<PlayerController>().currentImmun;
@@ -357,7 +368,7 @@ public class PlayerController : MonoBehaviourPunCallbacks, IPunObservable
         //Tag orb buah
         if (other.tag == "orb")
         {
-            if (Input.GetKeyDown(KeyCode.F))
+            if (m_actionThisStep)
             {
                 m_animator.SetTrigger("Pickup");
                 FindObjectOfType<AudioManager>().Play("Orb");
@@ -392,16 +403,18 @@ public class PlayerController : MonoBehaviourPunCallbacks, IPunObservable
         {
             if ((int)PV.Owner.CustomProperties["team"] == 0)
             {
-                if (Input.GetKeyDown(KeyCode.F))
+                if (m_actionThisStep)
                 {
                     if (MatchHandler.instance.HostageIDBlue.Count > 0)
                     {
                         MatchHandler.instance.UpdateStatsSend(photonView.Owner.ActorNumber, 3, 1);
-                        for (int i = 0; i < MatchHandler.instance.HostageIDBlue.Count; i++)
+                        // FreeHostage runs here at once and empties the list, so the loop goes over a copy.
+                        int[] hostages = MatchHandler.instance.HostageIDBlue.ToArray();
+                        for (int i = 0; i < hostages.Length; i++)
                         {
-                            PV.RPC("FreeHostage", RpcTarget.AllBuffered, MatchHandler.instance.HostageIDBlue[i], i); //idtahanan, pos saat dibebaskan
+                            PV.RPC("FreeHostage", RpcTarget.AllBuffered, hostages[i], i); //idtahanan, pos saat dibebaskan
                         }
-                        OrbInfoPress.SetActive(false);
+                        FreeInfoPress.SetActive(false);
                     }
                 }
             }
@@ -412,16 +425,18 @@ public class PlayerController : MonoBehaviourPunCallbacks, IPunObservable
         {
             if ((int)PV.Owner.CustomProperties["team"] == 1)
             {
-                if (Input.GetKeyDown(KeyCode.F))
+                if (m_actionThisStep)
                 {
                     if (MatchHandler.instance.HostageIDRed.Count > 0)
                     {
                         MatchHandler.instance.UpdateStatsSend(photonView.Owner.ActorNumber, 3, 1);
-                        for (int i = 0; i < MatchHandler.instance.HostageIDRed.Count; i++)
+                        // FreeHostage runs here at once and empties the list, so the loop goes over a copy.
+                        int[] hostages = MatchHandler.instance.HostageIDRed.ToArray();
+                        for (int i = 0; i < hostages.Length; i++)
                         {
-                            PV.RPC("FreeHostage", RpcTarget.AllBuffered, MatchHandler.instance.HostageIDRed[i], i);
+                            PV.RPC("FreeHostage", RpcTarget.AllBuffered, hostages[i], i);
                         }
-                        OrbInfoPress.SetActive(false);
+                        FreeInfoPress.SetActive(false);
                     }
                 }
             }

@@ -43,6 +43,8 @@ public class PlayerControllerSG : MonoBehaviour
     private float m_minJumpInterval = 0.25f;
     private bool m_jumpInput = false;
     private bool m_punchInput = false;
+    private bool m_actionInput = false;
+    private bool m_actionThisStep = false;
 
     private bool m_wasGrounded;
     private bool m_isGrounded;
@@ -106,6 +108,12 @@ public class PlayerControllerSG : MonoBehaviour
             m_jumpInput = true;
         }
 
+        // F is latched the same way and handed to one physics step, whose trigger callbacks read it.
+        if (Input.GetKeyDown(KeyCode.F))
+        {
+            m_actionInput = true;
+        }
+
         // Punch input clears only once the Punch animation state ends; while set, DirectUpdate
         // skips all movement.
         if (!m_animator.GetCurrentAnimatorStateInfo(0).IsName("Punch"))
@@ -115,6 +123,8 @@ public class PlayerControllerSG : MonoBehaviour
     }
     void FixedUpdate()
     {
+        m_actionThisStep = m_actionInput;
+        m_actionInput = false;
         m_animator.SetBool("Grounded", m_isGrounded);
 
         DirectUpdate();
@@ -368,9 +378,7 @@ public class PlayerControllerSG : MonoBehaviour
 
         if (other.tag == "orb")
         {
-            // GetKeyDown inside a physics callback can miss presses, since OnTriggerStay runs on
-            // physics steps, not frames.
-            if (Input.GetKeyDown(KeyCode.F) && UIControllerSG.instance.ProgressTutor[1])
+            if (m_actionThisStep && UIControllerSG.instance.ProgressTutor[1])
             {
                 UIControllerSG.instance.CompleteTask(3);
                 m_animator.SetTrigger("Pickup");
@@ -412,7 +420,7 @@ public class PlayerControllerSG : MonoBehaviour
         #region UnlockTutor 3
         if (other.tag == "FreeBlue" )
         {
-            if (Input.GetKeyDown(KeyCode.F) && UIControllerSG.instance.ProgressTutor[2])
+            if (m_actionThisStep && UIControllerSG.instance.ProgressTutor[2])
             {
                 FindObjectOfType<AudioManager>().Play("Orb"); 
                 // Freeing the friend moves it to location[0] and completes task 4.

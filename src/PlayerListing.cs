@@ -14,7 +14,7 @@ public class PlayerListing : MonoBehaviourPunCallbacks
     {
         Player = playerInfo;
         _playerName.text = playerInfo.NickName;
-        if (playerInfo.NickName == PhotonNetwork.NickName)
+        if (playerInfo.IsLocal)
         {
             HUD_Player.SetActive(true);
         }

@@ -15,7 +15,7 @@ public class RoomListing : MonoBehaviour
         RoomInfo = roomInfo;
         _roomName.text = roomInfo.Name;
         _roomCapacity.text = roomInfo.PlayerCount.ToString() + "/" + roomInfo.MaxPlayers;
-        if (roomInfo.CustomProperties["password"].ToString() != "")
+        if ((bool)roomInfo.CustomProperties["locked"])
         {
             _roomStatus.text = "Terkunci";
         } else

@@ -9,10 +9,14 @@ public class RoomListingMenu : MonoBehaviourPunCallbacks
     [SerializeField] private RoomListing _roomlisting;
     private List<RoomListing> _listings = new List<RoomListing>();
 
-    public override void OnRoomListUpdate(List<RoomInfo> roomList)
+    // The lobby sends every room when it is joined, then only the rooms that change.
+    public override void OnJoinedLobby()
     {
         refreshRoom();
+    }
 
+    public override void OnRoomListUpdate(List<RoomInfo> roomList)
+    {
         foreach (RoomInfo info in roomList)
         {
             if (info.RemovedFromList)
@@ -26,12 +30,13 @@ public class RoomListingMenu : MonoBehaviourPunCallbacks
             }
             else
             {
-                RoomListing listing = Instantiate(_roomlisting, _content);
+                int index = _listings.FindIndex(x => x.RoomInfo.Name == info.Name);
+                RoomListing listing = index != -1 ? _listings[index] : Instantiate(_roomlisting, _content);
                 if (listing != null)
                 {
                     listing.SetRoomInfo(info);
                     Debug.Log("Kode Room " + info.CustomProperties["password"]);
-                    _listings.Add(listing);
+                    if (index == -1) _listings.Add(listing);
                 }
             }           
             

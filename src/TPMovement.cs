@@ -52,7 +52,8 @@ public class TPMovement : MonoBehaviour
 
         if (direction.magnitude >= 0.1f) //moving condition
         {
-            float targetAngle = Mathf.Atan2(direction.x, direction.z) * Mathf.Rad2Deg + cam.eulerAngles.y;
+            // direction is already relative to the camera, so its yaw is not added again.
+            float targetAngle = Mathf.Atan2(direction.x, direction.z) * Mathf.Rad2Deg;
             float angle = Mathf.SmoothDampAngle(transform.eulerAngles.y, targetAngle, ref smoothVelocity, smoothDirect);
             transform.rotation = Quaternion.Euler(0f, angle, 0f);
             
@@ -66,10 +67,10 @@ public class TPMovement : MonoBehaviour
                 // Takeoff speed from v = sqrt(-2gh): jumpHeight 8 with gravity -9.81 gives about
                 // 12.5 units/s upward.
                 velocity.y = Mathf.Sqrt(jumpHeight * -2f * gravity);
-            }else if (Input.GetKeyDown(KeyCode.LeftShift))
+            }else if (Input.GetKeyDown(KeyCode.LeftShift) && !isSliding)
             {
-                // A slide only starts while moving. Each press starts its own coroutine, and the
-                // first one to finish restores full height.
+                // A slide only starts while moving, and not while another slide runs, so no earlier
+                // coroutine restores full height mid-slide.
                 isSliding = true;
                 StartCoroutine(check());
                 
@@ -80,7 +81,7 @@ public class TPMovement : MonoBehaviour
             CCPlayer.Move(velocity * Time.deltaTime);
         }else
         {
-            if (Input.GetButtonDown("Jump"))
+            if (Input.GetButtonDown("Jump") && isGrounded)
             {
                 anim.SetTrigger("isJumpIdle");
                 velocity.y = Mathf.Sqrt(jumpHeight * -2f * gravity);

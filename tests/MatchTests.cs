@@ -97,13 +97,15 @@ public class MatchTests : Play
     public void G5_CameraOrbitsAndNameTagsFaceTheScreen()
     {
         PlayerController me = Match("Dewi");
-        PlayerPrefs.SetFloat("sens", 1);
         Transform cam = me.GetComponentInChildren<Camera>().transform;
         Input.SetAxis("Mouse Y", -100);
         Input.SetAxis("Mouse X", 1);
         Frames();
         Assert.Equal(50f, cam.eulerAngles.x, 1);
         Assert.Equal(8f, cam.eulerAngles.y, 1);
+        PlayerPrefs.SetFloat("sens", 0.5f);
+        Frames();
+        Assert.Equal(12f, cam.eulerAngles.y, 1);
         Assert.Equal(2f, Vector3.Distance(cam.position, me.transform.position), 3);
         Assert.True(Vector3.Distance(cam.forward, me.nametagBillboard.transform.forward) < 0.001f);
         Text tag = Spawn("Dewi").nametagBillboard.GetComponentInChildren<Text>();
@@ -187,6 +189,17 @@ public class MatchTests : Play
         Assert.Equal(new[] { dewi.PV.ViewID }, MatchHandler.instance.HostageIDRed);
         Assert.Equal(1, Info(PhotonNetwork.NickName).touch);
         Assert.Equal(1, Info("Dewi").busted);
+
+        PhotonServer.Serialize(dewi.PV, 100);
+        Physics.Touch(me.gameObject, Find("Arena"));
+        Wait(1);
+        Physics.Touch(dewi.gameObject, me.gameObject);
+        Frames(2);
+        Assert.Empty(MatchHandler.instance.HostageIDBlue);
+        Program.Tag(Remote("Dewi"), dewi.gameObject, me.gameObject);
+        Frames(2);
+        Assert.Equal(new[] { me.PV.ViewID }, MatchHandler.instance.HostageIDBlue);
+        Assert.Equal(1, Info(PhotonNetwork.NickName).busted);
     }
 
     [Fact]
@@ -204,20 +217,23 @@ public class MatchTests : Play
     [Fact]
     public void G9_FreeingHostagesSendsThemToTheirSlots()
     {
-        PlayerController me = Match("Dewi");
-        PlayerController dewi = Spawn("Dewi");
+        PlayerController me = Match("Dewi", "Eko");
+        PlayerController dewi = Spawn("Dewi"), eko = Spawn("Eko");
+        PhotonServer.Serialize(eko.PV, 40);
         Physics.Touch(me.gameObject, Find("Arena"));
         Wait(1);
-        Physics.Touch(me.gameObject, dewi.gameObject);
-        Physics.Untouch(me.gameObject, dewi.gameObject);
+        Program.Tag(Remote("Dewi"), dewi.gameObject, me.gameObject);
+        Program.Tag(Remote("Dewi"), dewi.gameObject, eko.gameObject);
         Assert.Equal(MatchHandler.instance.BustedRedPos[0].transform.position, me.transform.position);
-        Assert.Equal(new[] { me.PV.ViewID }, MatchHandler.instance.HostageIDBlue);
+        Assert.Equal(new[] { me.PV.ViewID, eko.PV.ViewID }, MatchHandler.instance.HostageIDBlue);
         Physics.Touch(me.gameObject, Find("FreeBlue"));
         Assert.NotNull(Find("FreeInfoPress"));
         Press(KeyCode.F);
         Frames();
         Assert.Equal(MatchHandler.instance.BluePos[0].transform.position, me.transform.position);
+        Assert.Equal(MatchHandler.instance.BluePos[1].transform.position, eko.transform.position);
         Assert.False(me.imgBusted.activeSelf);
+        Assert.False(eko.imgBusted.activeSelf);
         Assert.Empty(MatchHandler.instance.HostageIDBlue);
         Assert.Equal(1, Info(PhotonNetwork.NickName).freeHostage);
     }
@@ -257,7 +273,8 @@ public class MatchTests : Play
         Assert.Null(Find("panelFinalCountDown"));
         Stat("Dewi", 0);
         Assert.Equal("1-1", Text("txtScore"));
-        Assert.NotNull(Find("DescTeamEndCaption1"));
+        Assert.Null(Find("DescTeamEndCaption0"));
+        Assert.Null(Find("DescTeamEndCaption1"));
     }
 
     [Fact]
@@ -410,6 +427,10 @@ public class MatchTests : Play
         Input.SetAxis("Vertical", 1);
         Wait(1);
         Assert.InRange(body.transform.position.z, 5.8f, 6.2f);
+        cam.transform.rotation = Quaternion.Euler(0, 90, 0);
+        Wait(1);
+        Assert.InRange(body.transform.position.x, 5.8f, 6.2f);
+        cam.transform.rotation = Quaternion.identity;
         float y = body.transform.position.y;
         Press(KeyCode.Space);
         Frames();
@@ -418,6 +439,13 @@ public class MatchTests : Play
         Assert.Equal(1f, body.GetComponent<CharacterController>().height);
         Wait(2.1f);
         Assert.Equal(2f, body.GetComponent<CharacterController>().height);
+        Input.SetAxis("Vertical", 0);
+        move.groundDistance = 0.1f;
+        body.transform.position = new Vector3(0, 50, 0);
+        Wait(0.5f);
+        y = body.transform.position.y;
+        Press(KeyCode.Space);
+        Assert.True(body.transform.position.y < y);
 
         Input.SetMouseButton(1, true);
         Frames();

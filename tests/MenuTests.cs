@@ -103,6 +103,13 @@ public class MenuTests : Play
         Assert.Equal(6, PhotonNetwork.CurrentRoom.MaxPlayers);
         Assert.Equal("5", PhotonNetwork.CurrentRoom.CustomProperties["ronde"]);
         Assert.Equal("kunci", PhotonNetwork.CurrentRoom.CustomProperties["password"]);
+
+        PhotonServer.Join("Dewi", "Arena");
+        Frames();
+        Get<PlayerListingsMenu>("LobbyRoomMenu").OnClickLeftRoom();
+        Frames(3);
+        Assert.Equal(new[] { "Arena 1/6 Terkunci" }, Rows("RoomListContent"));
+        Assert.Null(Get<RoomListing>("RoomListing(Clone)").RoomInfo.CustomProperties["password"]);
     }
 
     [Fact]

@@ -82,8 +82,8 @@ public abstract class Play : IDisposable
         PhotonServer.CreateRoom(nick, name, new RoomOptions
         {
             MaxPlayers = max,
-            CustomRoomPropertiesForLobby = new[] { "password" },
-            CustomRoomProperties = new Hashtable { { "ronde", "3" }, { "password", password } }
+            CustomRoomPropertiesForLobby = new[] { "locked" },
+            CustomRoomProperties = new Hashtable { { "ronde", "3" }, { "password", password }, { "locked", password != "" } }
         });
 
     protected static void Host(string room, string password = "")
@@ -125,10 +125,11 @@ public abstract class Play : IDisposable
         Frames(2);
     }
 
+    /// <summary>A key down for one frame, then the next frame, whose physics step gets a latched press.</summary>
     protected static void Press(KeyCode key)
     {
         Input.Press(key);
         Input.Release(key);
-        Frames();
+        Frames(2);
     }
 }
