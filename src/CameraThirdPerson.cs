@@ -28,7 +28,7 @@ public class CameraThirdPerson : MonoBehaviour
         if(Input.GetAxis("Mouse X") != 0) // mouse ke kiri kanan
         {
             currentX += Input.GetAxis("Mouse X") * sensivityX * 
-                        PlayerPrefs.GetFloat("sens", 1f); // 1 until the player saves a sensitivity // gerak mouse kanan ke kiri
+                        PlayerPrefs.GetFloat("sens", 1f); // gerak mouse kanan ke kiri
         }
 
         if(Input.GetAxis("Mouse Y") != 0) 
