@@ -230,7 +230,6 @@ public class PlayerController : MonoBehaviourPunCallbacks, IPunObservable
             if (PV.IsMine && (int)PV.Owner.CustomProperties["team"] != (int)collision.gameObject.GetPhotonView().Owner.CustomProperties["team"]
                 && currentImmun > PhotonView.Find(collision.gameObject.GetPhotonView().ViewID).gameObject.GetComponent<PlayerController>().currentImmun)
             {
-                float tempImmun = PhotonView.Find(collision.gameObject.GetPhotonView().ViewID).gameObject.GetComponent<PlayerController>().currentImmun;
                 canAttack = true;
                 PV.RPC("DealDamage", RpcTarget.AllBuffered, PV.ViewID, collision.gameObject.GetPhotonView().ViewID);
             }
