@@ -373,7 +373,7 @@ public class PlayerController : MonoBehaviourPunCallbacks, IPunObservable
                 FindObjectOfType<AudioManager>().Play("Orb");
                 if (other.gameObject.name == "OrbStamina")
                 {
-                    currentStamina = 100;
+                    currentStamina = maxStamina;
                     staminaBarColor.color = Color.green;
                     staminaBar.value = (int)currentStamina;
                     staminaBarText.text = $"{(int)currentStamina}/100";
@@ -384,7 +384,7 @@ public class PlayerController : MonoBehaviourPunCallbacks, IPunObservable
                 }
                 else if(other.gameObject.name == "OrbImmun")
                 {
-                    currentImmun = 100;
+                    currentImmun = maxImmun;
                     ImmunBar.value = (int)currentImmun;
                     ImmunBarColor.color = Color.blue;
                     ImmunBarText.text = $"{(int)currentImmun}/100";
