@@ -147,8 +147,8 @@ public class PlayerListingsMenu : MonoBehaviourPunCallbacks
         else
         {
             Hashtable hash = new Hashtable();
-            hash[("team")] = CheckConditionTeam();
-            hash[("spawn")] = 0;
+            hash["team"] = CheckConditionTeam();
+            hash["spawn"] = 0;
             player.CustomProperties = hash;
             player.SetCustomProperties(hash);
         }
@@ -193,7 +193,7 @@ public class PlayerListingsMenu : MonoBehaviourPunCallbacks
         {
 
             Hashtable hash = new Hashtable();
-            hash[("team")] = team;
+            hash["team"] = team;
             PhotonNetwork.LocalPlayer.SetCustomProperties(hash);
 
         }

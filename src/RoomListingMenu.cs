@@ -53,7 +53,7 @@ public class RoomListingMenu : MonoBehaviourPunCallbacks
             if ((string)PhotonNetwork.CurrentRoom.CustomProperties["password"] != "" && !GUIController.instance.isCodeRoom)
             {
                 MenuManager.Instance.OpenMenu("PasswordMenu");
-                Debug.Log("DEBUG 1 = " +(string) PhotonNetwork.CurrentRoom.CustomProperties["password"]);
+                Debug.Log("DEBUG 1 = " + PhotonNetwork.CurrentRoom.CustomProperties["password"]);
             }
             else
             {

@@ -16,15 +16,15 @@ public class Settings : MonoBehaviour
         if (UISettings == "MainMenu")
         {
             // Label shows the value rounded to two decimals, e.g. 0.333 shows as 0.33.
-            GUIController.instance.VolumeTxt.text = ((Mathf.Round(volume * 100) / 100f)).ToString();
+            GUIController.instance.VolumeTxt.text = (Mathf.Round(volume * 100) / 100f).ToString();
         }
         else if (UISettings == "CB")
         {
-            UIControllerSG.instance.VolumeTxt.text = ((Mathf.Round(volume * 100) / 100f)).ToString();
+            UIControllerSG.instance.VolumeTxt.text = (Mathf.Round(volume * 100) / 100f).ToString();
         }
         else
         {
-            UIController.instance.VolumeTxt.text = ((Mathf.Round(volume * 100) / 100f)).ToString();
+            UIController.instance.VolumeTxt.text = (Mathf.Round(volume * 100) / 100f).ToString();
         }
     }
 
@@ -34,15 +34,15 @@ public class Settings : MonoBehaviour
 
         if (UISettings == "MainMenu")
         {
-            GUIController.instance.SensTxt.text = ((Mathf.Round(sens * 100) / 100f)).ToString();
+            GUIController.instance.SensTxt.text = (Mathf.Round(sens * 100) / 100f).ToString();
         }
         else if (UISettings == "CB")
         {
-            UIControllerSG.instance.SensTxt.text = ((Mathf.Round(sens * 100) / 100f)).ToString();
+            UIControllerSG.instance.SensTxt.text = (Mathf.Round(sens * 100) / 100f).ToString();
         }
         else
         {
-            UIController.instance.SensTxt.text = ((Mathf.Round(sens * 100) / 100f)).ToString();
+            UIController.instance.SensTxt.text = (Mathf.Round(sens * 100) / 100f).ToString();
         }
     }
 }

@@ -31,7 +31,7 @@ public class TPMovement : MonoBehaviour
         anim = GetComponent<Animator>();
         originalHeight = CCPlayer.height;
         // The slide uses half the standing height, so a height of 2 becomes 1.
-        heightSlide = (CCPlayer.height / 2);
+        heightSlide = CCPlayer.height / 2;
     }
 
 

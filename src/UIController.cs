@@ -51,12 +51,12 @@ public class UIController : MonoBehaviour
         if (PlayerPrefs.HasKey("volume")) { 
             Volume.value = PlayerPrefs.GetFloat("volume");
             // Rounds to two decimals for display, e.g. 0.756 becomes 0.76.
-            VolumeTxt.text = ((Mathf.Round(Volume.value * 100) / 100f)).ToString();
+            VolumeTxt.text = (Mathf.Round(Volume.value * 100) / 100f).ToString();
         }
         if (PlayerPrefs.HasKey("sens"))
         {
             Sens.value = PlayerPrefs.GetFloat("sens");
-            SensTxt.text = ((Mathf.Round(Sens.value * 100) / 100f)).ToString();
+            SensTxt.text = (Mathf.Round(Sens.value * 100) / 100f).ToString();
         }
 
         //defaultnya mouse di lock
