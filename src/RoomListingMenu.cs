@@ -19,9 +19,9 @@ public class RoomListingMenu : MonoBehaviourPunCallbacks
     {
         foreach (RoomInfo info in roomList)
         {
+            int index = _listings.FindIndex(x => x.RoomInfo.Name == info.Name);
             if (info.RemovedFromList)
             {
-                int index = _listings.FindIndex(x => x.RoomInfo.Name == info.Name);
                 if (index != -1)
                 {
                     Destroy(_listings[index].gameObject);
@@ -30,7 +30,6 @@ public class RoomListingMenu : MonoBehaviourPunCallbacks
             }
             else
             {
-                int index = _listings.FindIndex(x => x.RoomInfo.Name == info.Name);
                 RoomListing listing = index != -1 ? _listings[index] : Instantiate(_roomlisting, _content);
                 if (listing != null)
                 {
